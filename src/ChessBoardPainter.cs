@@ -126,10 +126,10 @@ public class ChessBoardPainter:Form{
       }
       switch(Mode){
       case 0:
-        e.Graphics.DrawImage(Board.b,0,0);
+        e.Graphics.DrawImage(Board.PieceBitmap,0,0);
         break;
       case 1:
-        e.Graphics.DrawImage(Board.c,0,0);
+        e.Graphics.DrawImage(Board.ArrowBitmap,0,0);
         break;
       default:
         break;

@@ -358,18 +358,18 @@ public class ChessBoardRenderer:ChessBoardPainter{
     }
     public ChessBoardRenderer() {
         try {
-            pieceImages[0, 0] = Image.FromFile("img\\k_w.png");                           //　白キング
-            pieceImages[0, 1] = Image.FromFile("img\\q_w.png");                           //　白クイーン
-            pieceImages[0, 2] = Image.FromFile("img\\b_w.png");                           //　白ビショップ
-            pieceImages[0, 3] = Image.FromFile("img\\n_w.png");                           //　白ナイト
-            pieceImages[0, 4] = Image.FromFile("img\\r_w.png");                           //　白ルーク
-            pieceImages[0, 5] = Image.FromFile("img\\w.png");                             //　白ポーン
-            pieceImages[1, 0] = Image.FromFile("img\\k_b.png");                           //　黒キング
-            pieceImages[1, 1] = Image.FromFile("img\\q_b.png");                           //　黒クイーン
-            pieceImages[1, 2] = Image.FromFile("img\\b_b.png");                           //　黒ビショップ
-            pieceImages[1, 3] = Image.FromFile("img\\n_b.png");                           //　黒ナイト
-            pieceImages[1, 4] = Image.FromFile("img\\r_b.png");                           //　黒ルーク
-            pieceImages[1, 5] = Image.FromFile("img\\b.png");                             //　黒ポーン
+            pieceImages[0, 0] = Image.FromFile("img/k_w.png");                           //　白キング
+            pieceImages[0, 1] = Image.FromFile("img/q_w.png");                           //　白クイーン
+            pieceImages[0, 2] = Image.FromFile("img/b_w.png");                           //　白ビショップ
+            pieceImages[0, 3] = Image.FromFile("img/n_w.png");                           //　白ナイト
+            pieceImages[0, 4] = Image.FromFile("img/r_w.png");                           //　白ルーク
+            pieceImages[0, 5] = Image.FromFile("img/w.png");                             //　白ポーン
+            pieceImages[1, 0] = Image.FromFile("img/k_b.png");                           //　黒キング
+            pieceImages[1, 1] = Image.FromFile("img/q_b.png");                           //　黒クイーン
+            pieceImages[1, 2] = Image.FromFile("img/b_b.png");                           //　黒ビショップ
+            pieceImages[1, 3] = Image.FromFile("img/n_b.png");                           //　黒ナイト
+            pieceImages[1, 4] = Image.FromFile("img/r_b.png");                           //　黒ルーク
+            pieceImages[1, 5] = Image.FromFile("img/b.png");                             //　黒ポーン
         }
         catch {
             MessageBox.Show("駒画像が取得出来ませんでした。");
