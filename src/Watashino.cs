@@ -179,6 +179,11 @@ public class ChessBoardRenderer:ChessBoardPainter{
                 }
                 lightFirst = true;
             }
+            LayerGraphics[layer].DrawString(coordinateLabels[0, column], labelFont, LabelBrush, originX / 6, originY + SquareSize * column + 15);
+            LayerGraphics[layer].DrawString(coordinateLabels[1, column], labelFont, LabelBrush, originX + SquareSize * column + 15, originY * 5);
+
+            LayerGraphics[secondLayer].DrawString(coordinateLabels[0, column], labelFont, LabelBrush, originX / 6, originY + SquareSize * column + 15);
+            LayerGraphics[secondLayer].DrawString(coordinateLabels[1, column], labelFont, LabelBrush, originX + SquareSize * column + 15, originY * 5);
         }
     }
 
