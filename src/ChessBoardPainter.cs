@@ -241,10 +241,10 @@ public class ChessBoardPainter:Form{
     }
     else if(button==ActionButtons[2]){
       if(Mode==0){
-        Board.DrawBoard(0);
+        Board.DrawStartingPosition(0);
       }else{
-        Board.DrawBoard(0);
-        Board.DrawBoard(1,2);
+        Board.DrawStartingPosition(0);
+        Board.DrawStartingPosition(1,2);
       }
     }
   this.Invalidate();

@@ -23,7 +23,7 @@ public class ChessBoardRenderer:ChessBoardPainter{
                       {"a","b","c","d","e","f","g","h"}};
     Image[,] pieceImages = new Image[2, 6];
 
-    public void DrawBoard(int layer) {
+    public void DrawStartingPosition(int layer) {
         for (int column = 0; column < 8; column++) {
             if (lightFirst) {
                 for (int row = 1; row < 5; row++) {
@@ -60,7 +60,7 @@ public class ChessBoardRenderer:ChessBoardPainter{
             }
         }
     }
-    public void DrawBoard(int layer,int secondLayer)
+    public void DrawStartingPosition(int layer,int secondLayer)
     {
         for (int column = 0; column < 8; column++)
         {
