@@ -71,7 +71,7 @@ public class ChessBoardPainter:Form{
     menuItem.Shortcut=Shortcut.CtrlA;
     Menu.MenuItems[menuIndex].MenuItems.Add(menuItem);
     menuItem=new MenuItem("点線矢印を変更");
-    menuItem.Click+=ChooseDashedArrowColor;
+    menuItem.Click+=ChooseDottedArrowColor;
     menuItem.Shortcut=Shortcut.CtrlD;
     Menu.MenuItems[menuIndex].MenuItems.Add(menuItem);
     menuItem=new MenuItem("ヘルプ(&H)");
@@ -160,7 +160,7 @@ public class ChessBoardPainter:Form{
   protected void ChooseArrowColor(object sender,EventArgs e){
     if(ColorPicker.ShowDialog()==DialogResult.OK){Board.MovePen.Color=ColorPicker.Color;this.Invalidate();}
   }
-  protected void ChooseDashedArrowColor(object sender,EventArgs e){
+  protected void ChooseDottedArrowColor(object sender,EventArgs e){
     if(ColorPicker.ShowDialog()==DialogResult.OK){Board.DottedPen.Color=ColorPicker.Color;this.Invalidate();}
   }
   protected void ShowUsageHelp(object sender,EventArgs e){
