@@ -171,7 +171,6 @@ public class ChessBoardPainter:Form{
   }
 
   protected void OnPieceSelected(object sender,EventArgs e){
-    RadioButton radio=(RadioButton)sender;
     for(int index=0;index<6;index++)if(PieceRadioButtons[0,index].Checked==true){SelectedPiece=index;}
   }
     
