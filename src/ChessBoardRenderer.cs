@@ -315,13 +315,13 @@ public class ChessBoardRenderer:ChessBoardPainter{
         LayerGraphics[2].DrawImage(PieceBitmap, 0, 0);
     }
     public void DrawDragLine(int mouseX, int mouseY) {
-        if (ClickPoints[0].X > 20 && mouseX > 20 && ClickPoints[0].Y > 88 && ClickPoints[0].Y < 441 && mouseY > 88 && mouseY < 441) {
+        if (ClickPoints[0].X > originX && mouseX > originX && ClickPoints[0].Y > originY && ClickPoints[0].Y < 441 && mouseY > originY && mouseY < 441) {
             LayerGraphics[1].DrawImage(OverlayBitmap, 0, 0);
             LayerGraphics[1].DrawLine(DragPen, ClickPoints[0].X, ClickPoints[0].Y, mouseX, mouseY);
         }
     }
     public void DrawMoveArrow() {
-        if (ClickPoints[0].X > 20 && ClickPoints[1].X > 20 && ClickPoints[0].Y > 88 && ClickPoints[0].Y < 441 && ClickPoints[1].Y > 88 && ClickPoints[1].Y < 441) {
+        if (ClickPoints[0].X > originX && ClickPoints[1].X > originX && ClickPoints[0].Y > originY && ClickPoints[0].Y < 441 && ClickPoints[1].Y > originY && ClickPoints[1].Y < 441) {
             LayerGraphics[1].DrawImage(OverlayBitmap, 0, 0);
             LayerGraphics[1].DrawLine(MovePen, ClickPoints[0].X, ClickPoints[0].Y, ClickPoints[1].X, ClickPoints[1].Y);
 
@@ -329,7 +329,7 @@ public class ChessBoardRenderer:ChessBoardPainter{
         }
     }
     public void DrawDottedArrow() {
-        if (ClickPoints[0].X > 20 && ClickPoints[1].X > 20 && ClickPoints[0].Y > 88 && ClickPoints[0].Y < 441 && ClickPoints[1].Y > 88 && ClickPoints[1].Y < 441) {
+        if (ClickPoints[0].X > originX && ClickPoints[1].X > originX && ClickPoints[0].Y > originY && ClickPoints[0].Y < 441 && ClickPoints[1].Y > originY && ClickPoints[1].Y < 441) {
             LayerGraphics[1].DrawImage(OverlayBitmap, 0, 0);
             LayerGraphics[1].DrawLine(DottedPen, ClickPoints[0].X, ClickPoints[0].Y, ClickPoints[1].X, ClickPoints[1].Y);
 
